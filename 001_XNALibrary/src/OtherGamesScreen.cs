@@ -143,7 +143,7 @@ namespace XNALibrary
         {
             // BackToFront sorting lets Depth, rather than draw order, decide the overlap. Depth 0
             // is drawn in front.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
             
             for (int i = spriteEntries.Count - 1; i >= 0; i--)
             {

@@ -272,7 +272,7 @@ namespace GrandmasHouse
             spriteBatch.End();
 
             // A second batch with BackToFront sorting draws the bubbles over the character.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
             foreach (Bubble bubble in bubbles)
                 bubble.Draw(spriteBatch,new Color(Color.White,(byte) (125*base.TransitionPosition)));
 

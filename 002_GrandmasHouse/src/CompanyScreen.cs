@@ -17,7 +17,7 @@ namespace GrandmasHouse
             this.screenManager = screenManager;
             // Starts in transition so the video is shown as soon as it loads, with no wait for
             // activation.
-            CurrentScreenState = ScreenState.InTransition;
+            CurrentScreenState = ScreenState.TransitionOn;
         }
         public override void LoadContent()
         {
