@@ -34,7 +34,7 @@ namespace GrandmasHouse
         public MainMenuScreen(ScreenManager screenManager)
         {
             this.screenManager = screenManager;
-            currentScreenState = ScreenState.TransitionOn;
+            currentScreenState = ScreenState.Hidden;
             MainMenuBackground = new Sprite();
             MainMenuBackgroundTrial = new Sprite();
             purchase = new Sprite();

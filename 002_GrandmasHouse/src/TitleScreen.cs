@@ -15,7 +15,7 @@ namespace GrandmasHouse
         public TitleScreen(ScreenManager screenManager)
         {
             background = new Sprite();
-            currentScreenState = ScreenState.TransitionOn;
+            currentScreenState = ScreenState.Hidden;
             this.screenManager = screenManager;
         }
 
