@@ -96,6 +96,7 @@ namespace XNALibrary
                 // meaning LoadContent or Initialize was never called.
                 particles[i].isAlive = true;
                 particles[i].position = position;
+                particles[i].age = 0;
                 timeSinceEmit = 0;
                 i++;
                 if (i >= particles.Count)
