@@ -234,9 +234,9 @@ namespace XNALibrary
             if (!animated || stopped || fps <= 0)
                 return;
             timeSinceFrame += gameTime.ElapsedGameTime.TotalSeconds;
-            while (timeSinceFrame >= 1 / fps && !stopped)
+            while (timeSinceFrame >= 1.0 / fps && !stopped)
             {
-                timeSinceFrame -= 1 / fps;
+                timeSinceFrame -= 1.0 / fps;
                 if (currFrame < lastFrame)
                 {
                     currFrame++;
