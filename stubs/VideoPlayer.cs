@@ -1,7 +1,7 @@
 // Stand-in for video playback, which MonoGame DesktopGL does not implement (its Video and VideoPlayer throw
 // NotImplementedException). Compiled into the game, so its Video and VideoPlayer are the ones the game's code
 // names. It shows no picture: Play starts a clock, State reads Playing for the video's length, then Stopped, and
-// GetTexture gives a blank frame. The length is read from the video file the content build copies beside the .xnb.
+// GetTexture gives a blank (black) frame. The length is read from the video file the content build copies beside the .xnb.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -39,7 +39,12 @@ namespace Microsoft.Xna.Framework.Media
         public Texture2D GetTexture()
         {
             if (frame == null)
+            {
                 frame = new Texture2D(video.GraphicsDevice, Math.Max(1, video.Width), Math.Max(1, video.Height));
+                Color[] black = new Color[frame.Width * frame.Height];
+                Array.Fill(black, Color.Black);
+                frame.SetData(black);
+            }
             return frame;
         }
     }

@@ -93,6 +93,9 @@ namespace Tests
                 Assert.False(MenuFlag(game, "drawSignin"));
                 game.Tap(Keys.A);
                 Assert.False(MenuFlag(game, "drawTrial"));
+                Color[] pixels = LibraryTests.Render(game, () => game.Screen("MainMenu").Draw(game.Manager().SpriteBatch));
+                Assert.Equal(new Color(141, 110, 99), pixels[700 * 1280 + 1000]);
+                Assert.True(System.Array.FindAll(pixels, pixel => pixel == Color.Orange).Length > 200, "the polygon outlines are drawn");
                 game.Tap(Keys.A);
                 game.Tap(Keys.X);
                 game.Tap(Keys.B);

@@ -30,7 +30,7 @@ namespace Tests
         }
 
         /// <summary>Draws into a render target and gives back its pixels.</summary>
-        private static Color[] Render(Game game, Action draw)
+        public static Color[] Render(Game game, Action draw)
         {
             RenderTarget2D target = new RenderTarget2D(game.GraphicsDevice, 1280, 720, false, SurfaceFormat.Color, DepthFormat.Depth24);
             game.GraphicsDevice.SetRenderTarget(target);

@@ -251,10 +251,8 @@ namespace GrandmasHouse
                 MainMenuBackgroundTrial.Draw(spriteBatch, new Rectangle(0, 0, ScreenManager.ScreenWidth, ScreenManager.ScreenHeight),
                     new Color(Color.White, TransitionAlpha));
             }
-            poly.Draw(screenManager.PrimitiveBatch);
-            poly2.Draw(screenManager.PrimitiveBatch);
-            // Overlays are drawn after the background and polygons, in the order purchase,
-            // sign-in, exit question. Later ones draw over earlier ones.
+            // Overlays are drawn after the background, in the order purchase, sign-in, exit
+            // question. Later ones draw over earlier ones.
             if (drawTrial)
                 purchase.Draw(spriteBatch, ScreenManager.ScreenCenter, new Color(Color.White, TransitionAlpha));
             if (drawSignin)
@@ -263,6 +261,9 @@ namespace GrandmasHouse
                 exitConfirmation.Draw(spriteBatch, new Color(Color.White, TransitionAlpha));
             base.Draw(spriteBatch);
             spriteBatch.End();
+            // The outlines draw at once, so they come after End draws the batched sprites.
+            poly.Draw(screenManager.PrimitiveBatch);
+            poly2.Draw(screenManager.PrimitiveBatch);
         }
     }
 }
