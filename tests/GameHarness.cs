@@ -23,11 +23,13 @@ namespace Tests
             typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static);
 
         /// <summary>
-        /// A disposed game shuts the sound system down for the process and clears the content
-        /// readers registered by hand (the video stand-in's); this gives the next game both again.
+        /// Each test starts in trial mode. A disposed game shuts the sound system down for the
+        /// process and clears the content readers registered by hand (the video stand-in's); this
+        /// gives the next game both again.
         /// </summary>
         public static void Reset()
         {
+            Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = true;
             typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             typeof(GrandmasHouse.Game1).Assembly.GetType("Microsoft.Xna.Framework.Media.VideoReader")
                 .GetMethod("Register", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);

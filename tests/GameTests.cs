@@ -114,20 +114,13 @@ namespace Tests
         public void FullVersionMenuStartsEachGameWithItsSong(Keys key, string screen, string song)
         {
             Guide.SimulateTrialMode = false;
-            try
+            using (Game1 game = StartAtMenu())
             {
-                using (Game1 game = StartAtMenu())
-                {
-                    Assert.False(MenuFlag(game, "drawTrial"));
-                    game.Tap(key);
-                    Assert.Equal(Screen.ScreenState.TransitionOn, game.Screen(screen).CurrentScreenState);
-                    Assert.Equal(Screen.ScreenState.TransitionOff, game.Screen("MainMenu").CurrentScreenState);
-                    Assert.Equal(song, MediaPlayer.Queue.ActiveSong.Name);
-                }
-            }
-            finally
-            {
-                Guide.SimulateTrialMode = true;
+                Assert.False(MenuFlag(game, "drawTrial"));
+                game.Tap(key);
+                Assert.Equal(Screen.ScreenState.TransitionOn, game.Screen(screen).CurrentScreenState);
+                Assert.Equal(Screen.ScreenState.TransitionOff, game.Screen("MainMenu").CurrentScreenState);
+                Assert.Equal(song, MediaPlayer.Queue.ActiveSong.Name);
             }
         }
 

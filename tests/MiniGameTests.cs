@@ -85,119 +85,98 @@ namespace Tests
         [Fact]
         public void RaceCarDrivesStopsAtObstaclesAndSounds()
         {
-            try
+            using (Game1 game = Play(Keys.A, "Car", true))
             {
-                using (Game1 game = Play(Keys.A, "Car", true))
-                {
-                    Sprite car = Get<Sprite>(game, "Car", "car");
-                    Vector2 start = car.Position;
-                    Harness.Hold(Keys.Left, Keys.Down);
-                    game.Run(0.3);
-                    Harness.Hold();
-                    game.RunOneFrame();
-                    Assert.True(car.Position.X < start.X && car.Position.Y > start.Y);
-                    Assert.Equal(SpriteEffects.FlipHorizontally, car.Effect);
-                    Assert.Equal(car.Position.Y / 648 + .5f, car.Scale.Y, 2);
+                Sprite car = Get<Sprite>(game, "Car", "car");
+                Vector2 start = car.Position;
+                Harness.Hold(Keys.Left, Keys.Down);
+                game.Run(0.3);
+                Harness.Hold();
+                game.RunOneFrame();
+                Assert.True(car.Position.X < start.X && car.Position.Y > start.Y);
+                Assert.Equal(SpriteEffects.FlipHorizontally, car.Effect);
+                Assert.Equal(car.Position.Y / 648 + .5f, car.Scale.Y, 2);
 
-                    // Driving right into the dog house puts the car back where it stood.
-                    car.Position = new Vector2(300, 272);
-                    Harness.Hold(Keys.Right);
-                    game.Run(0.5);
-                    Harness.Hold();
-                    Assert.True(car.SpriteRect.Right <= 380, "the car drove into the dog house");
+                // Driving right into the dog house puts the car back where it stood.
+                car.Position = new Vector2(300, 272);
+                Harness.Hold(Keys.Right);
+                game.Run(0.5);
+                Harness.Hold();
+                Assert.True(car.SpriteRect.Right <= 380, "the car drove into the dog house");
 
-                    car.Position = new Vector2(872, 316);
-                    game.RunOneFrame();
-                    Assert.True(Audio(game).IsSoundPlaying("dog"));
-                    car.Position = new Vector2(313, 392);
-                    game.RunOneFrame();
-                    Assert.True(Audio(game).IsSoundPlaying("cat"));
-                    // The car reads these keys while they are held.
-                    Harness.Hold(Keys.A, Keys.Y);
-                    game.Run(0.1);
-                    Assert.True(Audio(game).IsSoundPlaying("horn"));
-                    Assert.True(Audio(game).IsSoundPlaying("rev"));
-                    Harness.Hold(Keys.Escape);
-                    game.Run(0.1);
-                    Assert.Equal(Screen.ScreenState.TransitionOn, game.Screen("MainMenu").CurrentScreenState);
-                    Assert.Equal("Happy Boy", MediaPlayer.Queue.ActiveSong.Name);
-                }
-            }
-            finally
-            {
-                Guide.SimulateTrialMode = true;
+                car.Position = new Vector2(872, 316);
+                game.RunOneFrame();
+                Assert.True(Audio(game).IsSoundPlaying("dog"));
+                car.Position = new Vector2(313, 392);
+                game.RunOneFrame();
+                Assert.True(Audio(game).IsSoundPlaying("cat"));
+                // The car reads these keys while they are held.
+                Harness.Hold(Keys.A, Keys.Y);
+                game.Run(0.1);
+                Assert.True(Audio(game).IsSoundPlaying("horn"));
+                Assert.True(Audio(game).IsSoundPlaying("rev"));
+                Harness.Hold(Keys.Escape);
+                game.Run(0.1);
+                Assert.Equal(Screen.ScreenState.TransitionOn, game.Screen("MainMenu").CurrentScreenState);
+                Assert.Equal("Happy Boy", MediaPlayer.Queue.ActiveSong.Name);
             }
         }
 
         [Fact]
         public void BubblesPopAtTheGroundAndTheCharacterJumpsBack()
         {
-            try
+            using (Game1 game = Play(Keys.X, "Bubbles", true))
             {
-                using (Game1 game = Play(Keys.X, "Bubbles", true))
-                {
-                    List<Bubble> bubbles = Get<List<Bubble>>(game, "Bubbles", "bubbles");
-                    Assert.Equal(20, bubbles.Count);
-                    Bubble bubble = bubbles.Find(b => b.bubbleState == Bubble.BubbleState.Dropping);
-                    bubble.position = new Vector2(1000, 539);
-                    game.Until(() => bubble.bubbleState != Bubble.BubbleState.Dropping);
-                    Assert.Equal(Bubble.BubbleState.Animating, bubble.bubbleState);
-                    Assert.True(Audio(game).IsSoundPlaying("pop"));
-                    game.Until(() => bubble.bubbleState == Bubble.BubbleState.None);
+                List<Bubble> bubbles = Get<List<Bubble>>(game, "Bubbles", "bubbles");
+                Assert.Equal(20, bubbles.Count);
+                Bubble bubble = bubbles.Find(b => b.bubbleState == Bubble.BubbleState.Dropping);
+                bubble.position = new Vector2(1000, 539);
+                game.Until(() => bubble.bubbleState != Bubble.BubbleState.Dropping);
+                Assert.Equal(Bubble.BubbleState.Animating, bubble.bubbleState);
+                Assert.True(Audio(game).IsSoundPlaying("pop"));
+                game.Until(() => bubble.bubbleState == Bubble.BubbleState.None);
 
-                    Sprite character = Get<Sprite>(game, "Bubbles", "character");
-                    game.Tap(Keys.Enter);
-                    Assert.True(character.Position.Y < 450);
-                    Assert.True(character.IsAnimationPlaying("jump"));
-                    game.Until(() => character.Position.Y == 450 && Get<Vector2>(game, "Bubbles", "velocity") == Vector2.Zero);
-                    game.Tap(Keys.Escape);
-                    Assert.Equal(Screen.ScreenState.TransitionOn, game.Screen("MainMenu").CurrentScreenState);
-                }
-            }
-            finally
-            {
-                Guide.SimulateTrialMode = true;
+                Sprite character = Get<Sprite>(game, "Bubbles", "character");
+                game.Tap(Keys.Enter);
+                Assert.True(character.Position.Y < 450);
+                Assert.True(character.IsAnimationPlaying("jump"));
+                game.Until(() => character.Position.Y == 450 && Get<Vector2>(game, "Bubbles", "velocity") == Vector2.Zero);
+                game.Tap(Keys.Escape);
+                Assert.Equal(Screen.ScreenState.TransitionOn, game.Screen("MainMenu").CurrentScreenState);
             }
         }
 
         [Fact]
         public void ColouringPagePaintsEveryPartUnderTheBrush()
         {
-            try
+            using (Game1 game = Play(Keys.B, "ColorPage", true))
             {
-                using (Game1 game = Play(Keys.B, "ColorPage", true))
-                {
-                    Sprite brush = Get<Sprite>(game, "ColorPage", "brush");
-                    Vector2 start = brush.Position;
-                    Harness.Hold(Keys.Up);
-                    game.Run(0.2);
-                    Harness.Hold();
-                    Assert.True(brush.Position.Y < start.Y);
+                Sprite brush = Get<Sprite>(game, "ColorPage", "brush");
+                Vector2 start = brush.Position;
+                Harness.Hold(Keys.Up);
+                game.Run(0.2);
+                Harness.Hold();
+                Assert.True(brush.Position.Y < start.Y);
 
-                    // Two rays lie within the brush's reach of (1101, 131).
-                    brush.Position = new Vector2(1101, 131);
-                    game.RunOneFrame();
-                    game.Tap(Keys.X);
-                    Assert.Equal(Color.Blue, Get<Sprite>(game, "ColorPage", "ray2").Tint);
-                    Assert.Equal(Color.Blue, Get<Sprite>(game, "ColorPage", "ray3").Tint);
-                    Assert.Equal(Color.White, Get<Sprite>(game, "ColorPage", "ray4").Tint);
+                // Two rays lie within the brush's reach of (1101, 131).
+                brush.Position = new Vector2(1101, 131);
+                game.RunOneFrame();
+                game.Tap(Keys.X);
+                Assert.Equal(Color.Blue, Get<Sprite>(game, "ColorPage", "ray2").Tint);
+                Assert.Equal(Color.Blue, Get<Sprite>(game, "ColorPage", "ray3").Tint);
+                Assert.Equal(Color.White, Get<Sprite>(game, "ColorPage", "ray4").Tint);
 
-                    game.Tap(Keys.Pause);
-                    Assert.True(Get<bool>(game, "ColorPage", "showInstruct"));
-                    game.Tap(Keys.B);
-                    Assert.False(Get<bool>(game, "ColorPage", "showInstruct"));
-                    Assert.Equal(Color.Blue, Get<Sprite>(game, "ColorPage", "ray2").Tint);
-                    game.Tap(Keys.B);
-                    Assert.Equal(Color.Red, Get<Sprite>(game, "ColorPage", "ray2").Tint);
+                game.Tap(Keys.Pause);
+                Assert.True(Get<bool>(game, "ColorPage", "showInstruct"));
+                game.Tap(Keys.B);
+                Assert.False(Get<bool>(game, "ColorPage", "showInstruct"));
+                Assert.Equal(Color.Blue, Get<Sprite>(game, "ColorPage", "ray2").Tint);
+                game.Tap(Keys.B);
+                Assert.Equal(Color.Red, Get<Sprite>(game, "ColorPage", "ray2").Tint);
 
-                    brush.Position = new Vector2(-50, 2000);
-                    game.RunOneFrame();
-                    Assert.Equal(new Vector2(game.Manager().SafeArea.Left, game.Manager().SafeArea.Bottom), brush.Position);
-                }
-            }
-            finally
-            {
-                Guide.SimulateTrialMode = true;
+                brush.Position = new Vector2(-50, 2000);
+                game.RunOneFrame();
+                Assert.Equal(new Vector2(game.Manager().SafeArea.Left, game.Manager().SafeArea.Bottom), brush.Position);
             }
         }
     }
