@@ -18,5 +18,5 @@ run() {
 case "${1:-test}" in
   game) run dotnet run --project 002_GrandmasHouse ;;
   example) run dotnet run --project 001_XNALibrary/example ;;
-  test) dotnet build 001_XNALibrary/example && run dotnet test tests ;;
+  test) run dotnet test tests ;;
 esac
