@@ -262,6 +262,25 @@ namespace Tests
         }
 
         [Fact]
+        public void SpriteTintAlphaBlendsAsStraightAlpha()
+        {
+            using (ExampleGame game = new ExampleGame())
+            {
+                game.RunOneFrame();
+                Sprite white = Square(game.GraphicsDevice, new Vector2(100, 100), true);
+                Color[] pixels = LibraryTests.Render(game, () =>
+                {
+                    game.screenManager.SpriteBatch.Begin();
+                    white.Draw(game.screenManager.SpriteBatch, new Color(Color.White, 128));
+                    game.screenManager.SpriteBatch.End();
+                });
+                Color half = pixels[105 * 1280 + 105];
+                Assert.InRange(half.R, 120, 136);
+                Assert.Equal(half.R, half.B);
+            }
+        }
+
+        [Fact]
         public void MenusWrapAndThumbSticksFireOnCrossingAndRepeatOnATimer()
         {
             using (ExampleGame game = new ExampleGame())

@@ -272,9 +272,12 @@ namespace XNALibrary
             Draw(spriteBatch, position, color);
         }
 
+        /// <summary>
+        /// The tint's alpha is straight alpha, as the callers give it; SpriteBatch's blend wants it premultiplied.
+        /// </summary>
         public void Draw(SpriteBatch spriteBatch, Vector2 position, Color color)
         {
-            spriteBatch.Draw(texture, position, FrameRect, color, rotation, origin, scale, effect, depth);
+            spriteBatch.Draw(texture, position, FrameRect, Color.FromNonPremultiplied(color.ToVector4()), rotation, origin, scale, effect, depth);
         }
 
         /// <summary>
@@ -282,7 +285,7 @@ namespace XNALibrary
         /// </summary>
         public void Draw(SpriteBatch spriteBatch, Rectangle destination, Color color)
         {
-            spriteBatch.Draw(texture, destination, FrameRect, color, rotation, Vector2.Zero, effect, depth);
+            spriteBatch.Draw(texture, destination, FrameRect, Color.FromNonPremultiplied(color.ToVector4()), rotation, Vector2.Zero, effect, depth);
         }
 
         #endregion
