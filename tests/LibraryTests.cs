@@ -102,6 +102,7 @@ namespace Tests
                 Vector3 before = game.camera.Position;
                 Harness.Hold(Keys.Up);
                 game.RunOneFrame();
+                game.RunOneFrame();
                 Harness.Hold();
                 Assert.True(game.camera.Position.Z < before.Z);
             }

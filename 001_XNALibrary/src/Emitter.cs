@@ -135,7 +135,7 @@ namespace XNALibrary
                 if (particles[i].isAlive == true)
                 {
                     spriteBatch.Draw(particleTexture.texture, particles[i].position, particleTexture.FrameRect,
-                        particles[i].color, particles[i].rotation, particleTexture.Origin, particles[i].scaling, SpriteEffects.None, 0);
+                        Color.FromNonPremultiplied(particles[i].color.ToVector4()), particles[i].rotation, particleTexture.Origin, particles[i].scaling, SpriteEffects.None, 0);
                     }
             }
         }
