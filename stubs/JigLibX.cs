@@ -1,6 +1,6 @@
 // Stand-in for JigLibX, a physics engine that no registry serves. It holds the members XNALibrary calls and
-// what a host needs to set a world up. Bodies keep their position, orientation, mass and the forces added to
-// them; a skin computes its mass properties from its primitives. There is no collision and no integration.
+// what a host needs to set a world up. Bodies keep their position, orientation, velocity, mass and the forces
+// added to them; a skin computes its mass properties from its primitives. There is no collision and no integration.
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using JigLibX.Collision;
@@ -230,6 +230,7 @@ namespace JigLibX.Physics
     {
         public Vector3 Position { get; set; }
         public Matrix Orientation { get; set; } = Matrix.Identity;
+        public Vector3 Velocity { get; set; }
         public CollisionSkin CollisionSkin { get; set; }
         public Matrix BodyInertia { get; set; }
         public float Mass { get; set; }

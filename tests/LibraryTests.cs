@@ -89,7 +89,8 @@ namespace Tests
                 Assert.Equal(1f, game.box.Body.Mass);
                 Assert.Equal(new Vector3(4, 3, 0), game.box.Body.Position);
                 Assert.Equal(1f / 12 * 8, game.box.Body.BodyInertia.M11, 4);
-                Assert.Equal(0f, game.plane.Body.Mass);
+                // Made static, the plane weighs the box of its scale that its new skin holds.
+                Assert.Equal(1f, game.plane.Body.Mass);
 
                 Color[] pixels = Render(game, () =>
                 {

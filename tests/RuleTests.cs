@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using JigLibX.Collision;
+using JigLibX.Geometry;
 using JigLibX.Physics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -97,7 +100,6 @@ namespace Tests
         [Fact]
         public void PolygonsCollideOnlyWhereTheirEdgesCross()
         {
-            // The edges are met as lines of slope and intercept, so these shapes have no upright edges.
             Polygon2D triangle = new Polygon2D(new Vector2(0, 0), new Vector2(10, 1), new Vector2(1, 10));
             Polygon2D crossing = new Polygon2D(new Vector2(4, 4), new Vector2(14, 6), new Vector2(6, 13));
             Polygon2D apart = new Polygon2D(new Vector2(20, 20), new Vector2(30, 21), new Vector2(21, 30));
@@ -105,6 +107,10 @@ namespace Tests
             Assert.True(Collision.PolygonCollision(triangle, crossing));
             Assert.False(Collision.PolygonCollision(triangle, apart));
             Assert.False(Collision.PolygonCollision(triangle, touching));
+            // Upright and level edges cross as well, and still not where they only meet.
+            Polygon2D square = new Polygon2D(new Vector2(0, 0), new Vector2(10, 0), new Vector2(10, 10), new Vector2(0, 10));
+            Assert.True(Collision.PolygonCollision(square, new Polygon2D(new Vector2(5, 5), new Vector2(15, 5), new Vector2(15, 15), new Vector2(5, 15))));
+            Assert.False(Collision.PolygonCollision(square, new Polygon2D(new Vector2(10, 10), new Vector2(20, 10), new Vector2(20, 20), new Vector2(10, 20))));
 
             // Update turns the points about the centre (degrees) and then moves them.
             crossing.Rotation = 180;
@@ -113,6 +119,16 @@ namespace Tests
             Assert.Equal(112, crossing.Points[0].X, 3);
             Assert.Equal(11.333f, crossing.Points[0].Y, 3);
             Assert.False(Collision.PolygonCollision(triangle, crossing));
+
+            // Points added one by one turn about their centre too.
+            Polygon2D added = new Polygon2D();
+            added.AddPoint(new Vector2(4, 4));
+            added.AddPoint(new Vector2(14, 6));
+            added.AddPoint(new Vector2(6, 13));
+            added.Rotation = 180;
+            added.Position = new Vector2(100, 0);
+            added.Update(null);
+            Assert.Equal(crossing.Points[0], added.Points[0]);
         }
 
         [Fact]
@@ -329,6 +345,28 @@ namespace Tests
         }
 
         [Fact]
+        public void PhysicsActorsMoveAndDrawInTheirOwnAxes()
+        {
+            // The world is shared, so this runs apart from the example, which makes its own.
+            new PhysicsSystem().CollisionSystem = new CollisionSystem();
+            PhysicsObject crate = new PhysicsObject("box", "lambert");
+            float mass; Vector3 com; Matrix inertia, inertiaCoM;
+            Harness.Field<CollisionSkin>(crate, "skin").GetMassProperties(new PrimitiveProperties(PrimitiveProperties.MassDistributionEnum.Solid,
+                PrimitiveProperties.MassTypeEnum.Density, 1), out mass, out com, out inertia, out inertiaCoM);
+            Assert.Equal(1000f / 12 * 200, inertiaCoM.M11, 1);
+            crate.Move(new Vector3(0, 0, 2));
+            crate.Update(new GameTime());
+            crate.Update(new GameTime());
+            Assert.Equal(new Vector3(0, 0, 2), Harness.Field<Body>(crate, "body").Velocity);
+
+            // A long box turned a quarter about Y keeps its length along its own X.
+            BoxActor box = new BoxActor(Vector3.Zero, new Vector3(2, 1, 1));
+            box.Body.MoveTo(Vector3.Zero, Matrix.CreateRotationY(MathHelper.PiOver2));
+            Matrix world = (Matrix)typeof(BoxActor).GetMethod("GetWorldMatrix", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, null);
+            Assert.Equal(-2, Vector3.Transform(Vector3.UnitX, world).Z, 4);
+        }
+
+        [Fact]
         public void Camera2DPivotsAboutTheScreenCentreAndScales()
         {
             using (ExampleGame game = new ExampleGame())
@@ -342,6 +380,17 @@ namespace Tests
                 Vector2 turned = Vector2.Transform(ScreenManager.ScreenCenter + new Vector2(10, 0), camera.getTransform());
                 Assert.Equal(100, turned.X, 3);
                 Assert.Equal(70, turned.Y, 3);
+
+                // A zoom over its whole time ends on the target's centre with the target's width in view.
+                TimeSpan second = TimeSpan.FromSeconds(1);
+                GameTime whole = new GameTime(TimeSpan.Zero, second);
+                camera = new Camera2D(1, Vector2.Zero, 0);
+                camera.Zoom(new Rectangle(100, 100, 640, 360), whole, second);
+                Assert.Equal(new Vector2(420, 280), camera.Position);
+                Assert.Equal(2, camera.Scale, 4);
+                camera.Zoom(new Rectangle(0, 0, 320, 180), whole, second);
+                Assert.Equal(new Vector2(160, 90), camera.Position);
+                Assert.Equal(4, camera.Scale, 4);
             }
         }
     }

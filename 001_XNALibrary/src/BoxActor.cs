@@ -28,9 +28,8 @@ namespace XNALibrary
             set
             {
                 position = value;
-                // Moving the body also resets its orientation to identity, so any rotation the
-                // physics had built up is dropped.
-                body.MoveTo( value, Matrix.Identity );
+                // Moving the body keeps the rotation the physics has built up.
+                body.MoveTo( value, body.Orientation );
             }
         }
 
@@ -76,10 +75,10 @@ namespace XNALibrary
         // Results
         private Matrix GetWorldMatrix()
         {
-            // Apply scaling and translation to the local matrix
-            // that represents the rotation of env
-            return skin.GetPrimitiveLocal( 0 ).Transform.Orientation * body.Orientation *
-                Matrix.CreateScale( scale ) *
+            // Scale in the box's own axes, then rotate and translate it
+            // as the body does
+            return Matrix.CreateScale( scale ) *
+                skin.GetPrimitiveLocal( 0 ).Transform.Orientation * body.Orientation *
                 Matrix.CreateTranslation( body.Position );
         }
 
@@ -154,6 +153,7 @@ namespace XNALibrary
             // The new skin is created with no owner body.
             CollisionSkin newSkin = new CollisionSkin( null );
             newSkin.AddPrimitive( newPrimitive, (int)MaterialTable.MaterialID.NormalRough );
+            skin = newSkin;
             Vector3 com = SetMass( 1.0f );
             newSkin.ApplyLocalTransform( new Transform( -com, Matrix.Identity ) );
 

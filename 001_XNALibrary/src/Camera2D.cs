@@ -21,6 +21,7 @@ namespace XNALibrary
 
         Vector2 differencePos;
         Vector2 differenceSize;
+        Rectangle zoomTarget;
 
         private Matrix transform;
 
@@ -75,10 +76,11 @@ namespace XNALibrary
 
             Rectangle camera = new Rectangle((int)position.X, (int)position.Y, (int)width, (int)height);
 
-            // The offset to the zoom target is captured only while differencePos is zero, so later
-            // calls keep stepping by that same offset.
-            if (differencePos.Length() == 0)
+            // The offsets to a zoom target are captured on the first call for that target, so
+            // later calls for it keep stepping by the same offsets.
+            if (differencePos.Length() == 0 || zoomRect != zoomTarget)
             {
+                zoomTarget = zoomRect;
                 differencePos = new Vector2((zoomRect.X + (zoomRect.Width / 2)) - position.X, (zoomRect.Y + (zoomRect.Height / 2)) - position.Y);
                 differenceSize = new Vector2(camera.Width - zoomRect.Width, camera.Height - zoomRect.Height);
             }
@@ -87,6 +89,8 @@ namespace XNALibrary
             // a 1000 ms zoom with a 100-unit offset moves 1.6 units.
             position.X += ((float)gameTime.ElapsedGameTime.TotalMilliseconds / (float)totalTime.TotalMilliseconds) * differencePos.X;
             position.Y += ((float)gameTime.ElapsedGameTime.TotalMilliseconds / (float)totalTime.TotalMilliseconds) * differencePos.Y;
+            // The visible width shrinks by the same fraction of differenceSize, which sets the scale.
+            scale = ScreenManager.ScreenWidth / (width - ((float)gameTime.ElapsedGameTime.TotalMilliseconds / (float)totalTime.TotalMilliseconds) * differenceSize.X);
         }
     }
 }

@@ -165,8 +165,9 @@ namespace XNALibrary
         }
 
         /// <summary>
-        /// Intersects the two infinite lines in slope-intercept form, then accepts the point only
-        /// when it lies strictly inside both segments' x and y ranges.
+        /// Intersects the two infinite lines in slope-intercept form (an upright line by its x),
+        /// then accepts the point only when it lies strictly inside both segments' x and y ranges;
+        /// a segment's range of zero width holds the point by construction.
         /// </summary>
         private static bool LineCross(float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
         {
@@ -193,6 +194,17 @@ namespace XNALibrary
             // yi = 1.
             float xi = (b2 - b1) / (m1 - m2);
             float yi = m1 * xi + b1;
+            // An upright line has no slope: the crossing lies at its x, on the other line.
+            if (x1 == x2)
+            {
+                xi = x1;
+                yi = m2 * xi + b2;
+            }
+            else if (x3 == x4)
+            {
+                xi = x3;
+                yi = m1 * xi + b1;
+            }
 
             /* CHECK INTERSECTIONS TO SEE IF THEY OVERLAP */
             float x1Max;
@@ -207,14 +219,14 @@ namespace XNALibrary
 
             // The comparisons are strict, so segments that only meet at an endpoint do not count
             // as crossing.
-            if (xi < x1Max && xi > x1Min && xi < x2Max && xi > x2Min)
+            if ((xi < x1Max && xi > x1Min || x1Max == x1Min) && (xi < x2Max && xi > x2Min || x2Max == x2Min))
             {
                 // The x1Max/x1Min/x2Max/x2Min variables are reused here for the y ranges.
                 x1Max = System.Math.Max(y1, y2);
                 x1Min = System.Math.Min(y1, y2);
                 x2Max = System.Math.Max(y3, y4);
                 x2Min = System.Math.Min(y3, y4);
-                if (yi < x1Max && yi > x1Min && yi < x2Max && yi > x2Min)
+                if ((yi < x1Max && yi > x1Min || x1Max == x1Min) && (yi < x2Max && yi > x2Min || x2Max == x2Min))
                 {
                     return true;
                 }

@@ -47,14 +47,15 @@ namespace XNALibrary
         {
             // Initialize GamePad information
             gamePads = new GamePadState[ 4 ];
-            // Seeding the previous states means the first Update has a real earlier frame to
-            // compare against.
+            // Seeding the states means the first Update has a real earlier frame to compare
+            // against, once it has moved them into the previous states.
             prevGamePads = new GamePadState[ 4 ];
 
             prevGamePads[ 0 ] = GamePad.GetState( PlayerIndex.One );
             prevGamePads[ 1 ] = GamePad.GetState( PlayerIndex.Two );
             prevGamePads[ 2 ] = GamePad.GetState( PlayerIndex.Three );
             prevGamePads[ 3 ] = GamePad.GetState( PlayerIndex.Four );
+            prevGamePads.CopyTo( gamePads, 0 );
 
             // Add me to the game
             game.Services.AddService( typeof( IInputManager ), this );

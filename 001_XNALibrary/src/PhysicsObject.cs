@@ -20,7 +20,7 @@ namespace XNALibrary
     public class PhysicsObject
     {
         private Vector3 position;
-        private Matrix orientation;
+        private Matrix orientation = Matrix.Identity;
         private Vector3 scale;
 
         public Vector3 Position
@@ -29,7 +29,7 @@ namespace XNALibrary
             set
             {
                 position = value;
-                body.MoveTo( value, Matrix.Identity );
+                body.MoveTo( value, body.Orientation );
             }
         }
 
@@ -78,7 +78,7 @@ namespace XNALibrary
             controller = new PhysicsController();
             // Runs before body.CollisionSkin is assigned and before the skin is added to the
             // collision system. At this point position and orientation still hold their default
-            // values, so the body starts at the origin.
+            // values, so the body starts at the origin, unturned.
             CreateSkin();
             body.CollisionSkin = skin;
             body.EnableBody();
@@ -134,8 +134,8 @@ namespace XNALibrary
         }
 
         /// <summary>
-        /// Stores the acceleration until the next Update, which adds it once to the velocity and
-        /// then clears it.
+        /// Stores the acceleration until the next Update, which adds it once to the velocity, hands
+        /// the velocity to the body and then clears the acceleration.
         /// </summary>
         public void Move( Vector3 acceleration )
         {
@@ -158,6 +158,7 @@ namespace XNALibrary
             velocity += acceleration;
             // Clearing here makes each Move call apply for one frame only.
             acceleration = Vector3.Zero;
+            body.Velocity = velocity;
 
             // Determine the time change for friction
             float time = (float)gameTime.ElapsedGameTime.Ticks / (float)TimeSpan.TicksPerSecond;

@@ -30,9 +30,8 @@ namespace XNALibrary
             {
                 position = value;
                 // Moving the body as well keeps drawing in step, because the world matrix reads
-                // body.Position rather than this field. The orientation is reset to identity on
-                // every set.
-                body.MoveTo(value, Matrix.Identity);
+                // body.Position rather than this field. The body keeps its orientation.
+                body.MoveTo(value, body.Orientation);
             }
         }
 
@@ -78,9 +77,9 @@ namespace XNALibrary
 
         private Matrix GetWorldMatrix()
         {
-            // The order is primitive local orientation, then body orientation, then scale, then
-            // translation. Scaling after rotation stretches along world axes.
-            return skin.GetPrimitiveLocal(0).Transform.Orientation * body.Orientation * Matrix.CreateScale(scale) * Matrix.CreateTranslation(body.Position);
+            // The order is scale, then primitive local orientation, then body orientation, then
+            // translation. Scaling before rotation stretches along the plane's own axes.
+            return Matrix.CreateScale(scale) * skin.GetPrimitiveLocal(0).Transform.Orientation * body.Orientation * Matrix.CreateTranslation(body.Position);
         }
 
         public PlaneActor(Vector3 position, Vector3 scale)
@@ -122,8 +121,9 @@ namespace XNALibrary
         }
 
         /// <summary>
-        /// Disables the body so the physics step stops moving it, then registers the actor's skin
-        /// with the current collision system.
+        /// Disables the body so the physics step stops moving it, then gives the actor a new skin
+        /// with no owner body, a box of its scale, and registers that with the current collision
+        /// system.
         /// </summary>
         public void SetStatic()
         {
@@ -131,6 +131,7 @@ namespace XNALibrary
             Box hackBox = new Box(Vector3.Zero, Matrix.Identity, scale);
             CollisionSkin skin = new CollisionSkin(null);
             skin.AddPrimitive(hackBox, (int)MaterialTable.MaterialID.NormalRough);
+            this.skin = skin;
             Vector3 com = SetMass(1);
             skin.ApplyLocalTransform(new Transform(-com, Matrix.Identity));
             PhysicsSystem.CurrentPhysicsSystem.CollisionSystem.AddCollisionSkin(this.skin);

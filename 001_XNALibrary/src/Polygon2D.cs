@@ -41,14 +41,15 @@ public class Polygon2D
 	public void AddPoint(Vector2 point) {
 		points.Add(point);
 		offset.Add(point);
+		center = ComputeCenter();
 	}	
 
 	public Polygon2D(params Vector2[] points) {
 		for (int i = 0; i < points.Count(); i++) {
 				AddPoint(points[i]);
 		}			
-		// Center is the vertex average and is computed only here, so points added later with
-		// AddPoint do not move it.
+		// Center is the vertex average; AddPoint keeps it so for points added later, and an
+		// empty polygon's is NaN until its first point.
 		center = ComputeCenter();		
 	}
 
