@@ -134,6 +134,8 @@ namespace Tests
                 game.Tap(Keys.A);
                 game.Tap(Keys.Escape);
                 Assert.True(MenuFlag(game, "exitQuestion"));
+                game.Tap(Keys.Y);
+                Assert.True(IsOn(game, "MainMenu"));
                 game.Tap(Keys.B);
                 Assert.False(MenuFlag(game, "exitQuestion"));
                 Assert.True(IsOn(game, "MainMenu"));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -135,6 +136,10 @@ namespace Tests
                 Assert.Equal(Bubble.BubbleState.Animating, bubble.bubbleState);
                 Assert.True(Audio(game).IsSoundPlaying("pop"));
                 game.Until(() => bubble.bubbleState == Bubble.BubbleState.None);
+                // Dropped again, it floats on row 0 and not the pop row.
+                typeof(BubbleScreen).GetField("timeTilNextBubble", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game.Screen("Bubbles"), -1f);
+                game.Until(() => bubble.bubbleState == Bubble.BubbleState.Dropping);
+                Assert.Equal(0, bubble.bubble.FrameRect.Y);
 
                 Sprite character = Get<Sprite>(game, "Bubbles", "character");
                 game.Tap(Keys.Enter);

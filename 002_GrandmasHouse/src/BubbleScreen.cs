@@ -199,6 +199,7 @@ namespace GrandmasHouse
                 }
                 bubbles[least].position = new Vector2(rand.Next(ScreenManager.SafeArea.Left, ScreenManager.SafeArea.Right), -20);
                 bubbles[least].bubbleState = Bubble.BubbleState.Dropping;
+                bubbles[least].bubble.Play(0, true);
                 timeTilNextBubble = rand.Next(7);
                 collectedTime = 0;
             }

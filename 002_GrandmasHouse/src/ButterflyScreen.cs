@@ -175,7 +175,7 @@ namespace GrandmasHouse
                     character.Effect = SpriteEffects.None;
                     character.Position -= new Vector2(3, 0);
                     character.fps = 7.5f;
-                    character.Origin = new Vector2(character.Origin.X, character.Origin.Y);
+                    character.Origin = new Vector2(character.FrameRect.Width / 2, character.Origin.Y);
                     currState = State.walking;
                 }
             }

@@ -20,8 +20,8 @@ namespace GrandmasHouse
         Polygon2D poly;
         Polygon2D poly2;
         /// <summary>
-        /// Set by Back/Escape and cleared by B. While set, A leaves for the credits instead of
-        /// starting a game.
+        /// Set by Back/Escape and cleared by B. While set, A leaves for the credits and no key
+        /// starts a game.
         /// </summary>
         bool exitQuestion;
         bool drawSignin;
@@ -144,6 +144,8 @@ namespace GrandmasHouse
                         // Return so this A press does not also start the car game.
                         return;
                     }
+                    // No game starts behind the open question.
+                    return;
                 }
 
                 //determine what minigame is played
