@@ -48,8 +48,8 @@ public class Polygon2D
 		for (int i = 0; i < points.Count(); i++) {
 				AddPoint(points[i]);
 		}			
-		// Center is the vertex average; AddPoint keeps it so for points added later, and an
-		// empty polygon's is NaN until its first point.
+		// Center is the vertex average; AddPoint keeps it up to date, and an empty polygon's is
+		// NaN until its first point.
 		center = ComputeCenter();		
 	}
 
