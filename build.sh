@@ -16,7 +16,7 @@ run() {
   "$@"
 }
 case "${1:-test}" in
-  game) run dotnet run --project 002_GrandmasHouse ;;
-  example) run dotnet run --project 001_XNALibrary/example ;;
+  game) run dotnet run --project GrandmasHouse ;;
+  example) run dotnet run --project XNALibrary/example ;;
   test) run dotnet test tests ;;
 esac
