@@ -77,7 +77,7 @@ namespace Tests
                 emitter.Update(frame);
                 Assert.True(particles[0].isAlive);
                 Assert.Equal(emitter.position + Movement.MoveDirection(particles[0].direction, particles[0].velocity), particles[0].position);
-                Assert.Equal(1, Harness.Field<int>(emitter, "i"));
+                Assert.Equal(1, Harness.Field<int>(emitter, "nextParticle"));
             }
         }
 

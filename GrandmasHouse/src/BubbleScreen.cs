@@ -186,20 +186,20 @@ namespace GrandmasHouse
             collectedTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
             if (collectedTime > timeTilNextBubble)
             {
-                // If no bubble is idle, least stays 0 and bubble 0 is pulled back to the top, even
-                // if it is still falling or popping.
-                int least = 0;
+                // If no bubble is idle, idleBubble stays 0 and bubble 0 is pulled back to the top,
+                // even if it is still falling or popping.
+                int idleBubble = 0;
                 for (int i = 0; i < bubbles.Count; ++i )
                 {
                     if (bubbles[i].bubbleState == Bubble.BubbleState.None)
                     {
-                        least = i;
+                        idleBubble = i;
                         break;
                     }
                 }
-                bubbles[least].position = new Vector2(rand.Next(ScreenManager.SafeArea.Left, ScreenManager.SafeArea.Right), -20);
-                bubbles[least].bubbleState = Bubble.BubbleState.Dropping;
-                bubbles[least].bubble.Play(0, true);
+                bubbles[idleBubble].position = new Vector2(rand.Next(ScreenManager.SafeArea.Left, ScreenManager.SafeArea.Right), -20);
+                bubbles[idleBubble].bubbleState = Bubble.BubbleState.Dropping;
+                bubbles[idleBubble].bubble.Play(0, true);
                 timeTilNextBubble = rand.Next(7);
                 collectedTime = 0;
             }

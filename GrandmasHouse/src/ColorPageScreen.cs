@@ -84,7 +84,7 @@ namespace GrandmasHouse
         Rectangle cloud1Rect = new Rectangle(225, 125, 57, 35);
         Rectangle cloud2Rect = new Rectangle(411, 180, 55, 28);
         Rectangle sailLeftRect = new Rectangle(135, 320, 31, 55);
-        Rectangle saliRightRect = new Rectangle(190, 303, 42, 75);
+        Rectangle sailRightRect = new Rectangle(190, 303, 42, 75);
         /// <summary>
         /// A 10x10 square centred on the brush. Update resets X and Y each frame from the brush
         /// position minus 5, so the starting -5,-5 only holds until the first update.
@@ -340,7 +340,7 @@ namespace GrandmasHouse
                 {
                     sailLeft.Tint = Color.Red;
                 }
-                if (saliRightRect.Intersects(brushRect))
+                if (sailRightRect.Intersects(brushRect))
                 {
                     sailRight.Tint = Color.Red;
                 }
@@ -443,7 +443,7 @@ namespace GrandmasHouse
                 {
                     sailLeft.Tint = Color.Blue;
                 }
-                if (saliRightRect.Intersects(brushRect))
+                if (sailRightRect.Intersects(brushRect))
                 {
                     sailRight.Tint = Color.Blue;
                 }
@@ -544,7 +544,7 @@ namespace GrandmasHouse
                 {
                     sailLeft.Tint = Color.Yellow;
                 }
-                if (saliRightRect.Intersects(brushRect))
+                if (sailRightRect.Intersects(brushRect))
                 {
                     sailRight.Tint = Color.Yellow;
                 }
@@ -645,7 +645,7 @@ namespace GrandmasHouse
                 {
                     sailLeft.Tint = Color.Green;
                 }
-                if (saliRightRect.Intersects(brushRect))
+                if (sailRightRect.Intersects(brushRect))
                 {
                     sailRight.Tint = Color.Green;
                 }

@@ -131,13 +131,12 @@ namespace XNALibrary
                 PrimitiveProperties.MassTypeEnum.Mass, mass );
 
             // Get box-derived properties
-            float junk; Vector3 com; Matrix it; Matrix itcom;
-            Skin.GetMassProperties( primitiveProperties, out junk, out com, out it, out itcom );
+            float computedMass; Vector3 com; Matrix it; Matrix itcom;
+            Skin.GetMassProperties( primitiveProperties, out computedMass, out com, out it, out itcom );
 
             // Set the box to the active properties
             Body.BodyInertia = itcom;
-            // The first out value of GetMassProperties is the computed mass.
-            Body.Mass = junk;
+            Body.Mass = computedMass;
 
             return com;
         }

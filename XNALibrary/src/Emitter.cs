@@ -38,7 +38,7 @@ namespace XNALibrary
         private float minScale;
         private float maxScale;
 
-        int i = 0;
+        int nextParticle = 0;
       
 
         public Emitter()
@@ -94,13 +94,13 @@ namespace XNALibrary
             {
                 // Recycles the next slot in round-robin order. This throws if the pool is empty,
                 // meaning LoadContent or Initialize was never called.
-                particles[i].isAlive = true;
-                particles[i].position = position;
-                particles[i].age = 0;
+                particles[nextParticle].isAlive = true;
+                particles[nextParticle].position = position;
+                particles[nextParticle].age = 0;
                 timeSinceEmit = 0;
-                i++;
-                if (i >= particles.Count)
-                    i = 0;
+                nextParticle++;
+                if (nextParticle >= particles.Count)
+                    nextParticle = 0;
             }
             for (int i = 0; i < particles.Count(); i++)
             {

@@ -127,9 +127,9 @@ namespace XNALibrary
             PrimitiveProperties primitiveProperties =
                 new PrimitiveProperties( PrimitiveProperties.MassDistributionEnum.Solid,
                  PrimitiveProperties.MassTypeEnum.Density, mass );
-            float junk; Vector3 com; Matrix it; Matrix itcom;
-            skin.GetMassProperties( primitiveProperties, out junk, out com, out it, out itcom );
-            body.Mass = junk;
+            float computedMass; Vector3 com; Matrix it; Matrix itcom;
+            skin.GetMassProperties( primitiveProperties, out computedMass, out com, out it, out itcom );
+            body.Mass = computedMass;
             return com;
         }
 

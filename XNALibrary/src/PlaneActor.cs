@@ -92,8 +92,8 @@ namespace XNALibrary
             skin = new CollisionSkin(body);
             body.CollisionSkin = skin;
 
-            JigLibX.Geometry.Plane boxPrimitive = new JigLibX.Geometry.Plane(Vector3.Up, 0);
-            skin.AddPrimitive(boxPrimitive, (int)(MaterialTable.MaterialID.NormalRough));
+            JigLibX.Geometry.Plane planePrimitive = new JigLibX.Geometry.Plane(Vector3.Up, 0);
+            skin.AddPrimitive(planePrimitive, (int)(MaterialTable.MaterialID.NormalRough));
             // Mass must be set before the body is moved and enabled. The returned center of mass
             // is used to offset the skin just below.
             Vector3 com = SetMass(1);
@@ -112,11 +112,10 @@ namespace XNALibrary
         private Vector3 SetMass(float mass)
         {
             PrimitiveProperties primitiveProperties = new PrimitiveProperties(PrimitiveProperties.MassDistributionEnum.Solid, PrimitiveProperties.MassTypeEnum.Mass, mass);
-            float junk; Vector3 com; Matrix it; Matrix itCoM;
-            // The computed mass comes back in junk, and that value is what Body.Mass receives.
-            Skin.GetMassProperties(primitiveProperties, out junk, out com, out it, out itCoM);
+            float computedMass; Vector3 com; Matrix it; Matrix itCoM;
+            Skin.GetMassProperties(primitiveProperties, out computedMass, out com, out it, out itCoM);
             Body.BodyInertia = itCoM;
-            Body.Mass = junk;
+            Body.Mass = computedMass;
             return com;
         }
 

@@ -73,7 +73,7 @@ public class Polygon2D
 	public void Update(GameTime gameTime) {
 		for (int i = 0; i < points.Count; i++) {
 			//Collider translation		
-			Matrix translation =
+			Matrix transform =
 				Matrix.CreateTranslation(new Vector3(-center, 0f))*
 				//Rotation
 				Matrix.CreateRotationZ(MathHelper.ToRadians(rotation)) *
@@ -83,7 +83,7 @@ public class Polygon2D
 				Matrix.CreateTranslation(new Vector3(center, 0)) *
 				Matrix.CreateTranslation(new Vector3(position, 0));
 
-			points[i] = Vector2.Transform(offset[i], translation);
+			points[i] = Vector2.Transform(offset[i], transform);
 		}
 	}
 
