@@ -216,7 +216,6 @@ namespace GrandmasHouse
 
             // The car is drawn after the background so that it stays on top.
             car.Draw(spriteBatch, new Color(Color.White, TransitionAlpha));
-            MouseState mouse = Mouse.GetState();
 
             spriteBatch.End();
             base.Draw(spriteBatch);

@@ -12,8 +12,8 @@ namespace XNALibrary
         protected Vector3 position;
         protected Vector3 target;
         protected Vector3 up = Vector3.Up;
-        protected Vector3 forward = new Vector3(0, 0, -1);
-        protected Vector3 right = new Vector3(1, 0, 0);
+        protected Vector3 forward = Vector3.Forward;
+        protected Vector3 right = Vector3.Right;
 
         protected float rotationX;
         protected float rotationY;
@@ -115,7 +115,7 @@ namespace XNALibrary
             // quaternion. Changing the multiplication order changes the resulting orientation.
             Quaternion combinedRotation = Quaternion.CreateFromAxisAngle(Vector3.Up, rotationY) *
                                         Quaternion.CreateFromAxisAngle(Vector3.Right, rotationX) *
-                                        Quaternion.CreateFromAxisAngle(new Vector3(0, 0, 1), rotationZ);
+                                        Quaternion.CreateFromAxisAngle(Vector3.UnitZ, rotationZ);
 
             Vector3 tarloc = Vector3.Transform(forward, combinedRotation);
             // Target is overwritten here on every update, so a value set through Target is

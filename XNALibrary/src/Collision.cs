@@ -97,7 +97,7 @@ namespace XNALibrary
             {
                 for (int widthX = 0; widthX < spriteA.FrameRect.Width; widthX++)
                 {
-                    Vector2 positionInB = Vector2.Transform(new Vector2((float)widthX, (float)heightY), transformAtoB);
+                    Vector2 positionInB = Vector2.Transform(new Vector2(widthX, heightY), transformAtoB);
 
                     // Rounding to the nearest pixel means a transformed point within half a pixel
                     // of an edge still counts as inside.

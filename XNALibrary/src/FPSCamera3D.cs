@@ -27,36 +27,32 @@ namespace XNALibrary
 
             System.Diagnostics.Debug.WriteLine(input.ThumbStickPositionX( PlayerIndex.One, false ).ToString());
 
-            Quaternion rotation = Quaternion.CreateFromAxisAngle( Vector3.Up, rotationY ) * Quaternion.CreateFromAxisAngle( Vector3.Right, rotationX) * Quaternion.CreateFromAxisAngle( new Vector3( 0.0f, 0, 1 ), rotationZ );
+            Quaternion rotation = Quaternion.CreateFromAxisAngle( Vector3.Up, rotationY ) * Quaternion.CreateFromAxisAngle( Vector3.Right, rotationX) * Quaternion.CreateFromAxisAngle( Vector3.UnitZ, rotationZ );
             // The left stick's X and Y become a movement vector in the horizontal plane, which is
             // then turned by the camera rotation. It is subtracted below, so the resulting
             // direction depends on the sign of forward in the base camera.
-            Vector3 pos = Vector3.Transform( new Vector3( input.ThumbStickPositionX( PlayerIndex.One, false ), 0, input.ThumbStickPositionY( PlayerIndex.One, false ) ), rotation );
+            Vector3 movement = Vector3.Transform( new Vector3( input.ThumbStickPositionX( PlayerIndex.One, false ), 0, input.ThumbStickPositionY( PlayerIndex.One, false ) ), rotation );
             // Full deflection moves the camera 1/15 of a unit per frame.
-            this.Position -= pos / (float)15;
+            this.Position -= movement / 15.0f;
 
             if ( input.isKeyDown( Keys.Up ) || input.IsButtonDown( PlayerIndex.One, Buttons.DPadUp ) )
             {
-                Vector3 pos2 = Vector3.Transform( forward, rotation );
-                this.Position += pos2 / (float)15;
+                this.Position += Vector3.Transform( forward, rotation ) / 15.0f;
             }
 
             if ( input.isKeyDown( Keys.Down ) || input.IsButtonDown( PlayerIndex.One, Buttons.DPadDown ) )
             {
-                Vector3 pos2 = Vector3.Transform( forward, rotation );
-                this.Position -= pos2 / (float)15;
+                this.Position -= Vector3.Transform( forward, rotation ) / 15.0f;
             }
 
             if ( input.isKeyDown( Keys.Right ) || input.IsButtonDown( PlayerIndex.One, Buttons.DPadRight ) )
             {
-                Vector3 pos3 = Vector3.Transform( right, rotation );
-                this.Position += pos3 / (float)15;
+                this.Position += Vector3.Transform( right, rotation ) / 15.0f;
             }
 
             if ( input.isKeyDown( Keys.Left ) || input.IsButtonDown( PlayerIndex.One, Buttons.DPadLeft ) )
             {
-                Vector3 pos3 = Vector3.Transform( right, rotation );
-                this.Position -= pos3 / (float)15;
+                this.Position -= Vector3.Transform( right, rotation ) / 15.0f;
             }
         }
     }

@@ -148,7 +148,7 @@ namespace XNALibrary
             for (int i = spriteEntries.Count - 1; i >= 0; i--)
             {
                 // Depth grows with X, so entries further right sit further back.
-                shadow.Depth = spriteEntries[i].Position.X / 1280;
+                shadow.Depth = spriteEntries[i].Position.X / ScreenManager.ScreenWidth;
                 // The shadow narrows as X approaches the safe-area right edge. At X equal to Right
                 // its X scale is 1.2 - 1 = 0.2.
                 shadow.SetScale(1.2f - (spriteEntries[i].Position.X / this.ScreenManager.SafeArea.Right), .5f);
@@ -158,7 +158,7 @@ namespace XNALibrary
                     shadow.Depth = 0;
                 shadow.Draw(spriteBatch, spriteEntries[i].Position, Color.White);
 
-                spriteEntries[i].Depth = spriteEntries[i].Position.X / 1280;
+                spriteEntries[i].Depth = spriteEntries[i].Position.X / ScreenManager.ScreenWidth;
 
                 // Only entries at or right of the centre are rescaled here. Entries left of the
                 // centre are not rescaled.
