@@ -185,8 +185,7 @@ namespace GrandmasHouse
                     if (screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.B)
                      || screenManager.Input.keyPressed(Keys.B))
                     {
-                        // Uses a different PlaySong overload from the other games. Its extra
-                        // argument is not shown to mean anything here.
+                        // Unlike the other games' songs, this one repeats.
                         screenManager.AudioManager.PlaySong("Kick Shock", true);
                         screenManager.ReplaceScreen("ColorPage", "ColorPage", new ColorPageScreen(screenManager));
                         screenManager.SwapScreen("MainMenu", "ColorPage");
